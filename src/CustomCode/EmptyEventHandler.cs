@@ -1,0 +1,7 @@
+namespace CustomCode
+{
+    /// <summary>
+    /// Parameterless callback type for events with no data.
+    /// </summary>
+    public delegate void EmptyEventHandler();
+}

@@ -1,0 +1,10 @@
+namespace DraviRa
+{
+/// <summary>
+/// Kind of JSON document being read.
+/// </summary>
+public enum TypeJson{
+	ProjectInfo,
+	BuildParams
+};
+}
