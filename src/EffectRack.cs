@@ -225,7 +225,16 @@ public class EffectRack : MonoBehaviour
 	}
 
 	public void AddEmptyModule(int position){
-
+		ready = false;
+		Module module = NGUITools.AddChild (rackScrollView, emptyPrefab).GetComponent<ModuleEmpty>();
+		modules.Insert (position, module);
+		module.SetRack (this);
+		module.SetAnchorModule ((position == 0) ? dummy.transform : modules [position - 1].transform, position == 0);
+		if (position + 1 < modules.Count) {
+			modules [position + 1].SetAnchorModule (module.transform, false);
+		}
+		ready = true;
+		UpdateAddButtonPosition (rackScrollView.GetComponent<UIScrollView> ().verticalScrollBar.value);
 	}
 
 	public void ClearRack(){

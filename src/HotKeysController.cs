@@ -68,10 +68,10 @@ public class HotKeysController : MonoBehaviour {
             // Open file
             if (Input.GetKeyDown(KeyCode.O))
             {
-                // Switches to the view the toggle controls before opening the file dialog.
-                if (switcher.toggle.value == false)
+                // Switches to the player view (toggle off) before opening the file dialog.
+                if (switcher.toggle.value == true)
                 {
-                    EventDelegate.Execute(switcher.toggle.onChange);
+                    switcher.toggle.value = false;
                 }
                 EventDelegate.Execute(player.ui_open.onClick);
             }

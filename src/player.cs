@@ -335,7 +335,8 @@ public class Player : MonoBehaviour
 
 	void OnApplicationPause (bool pauseStatus) {
 		// Resuming plays again only if audio was playing when the app went to the background.
-		PlayerPrefs.SetInt ("was_playing", GetComponent<AudioSource> ().isPlaying ? 1 : 0);
+		if (pauseStatus)
+			PlayerPrefs.SetInt ("was_playing", GetComponent<AudioSource> ().isPlaying ? 1 : 0);
 		if (pauseStatus && GetComponent<AudioSource> ().isPlaying) {
 			PlayerPrefs.SetInt ("play", 0);
 		}
@@ -471,10 +472,10 @@ public class Player : MonoBehaviour
 				int start = path.LastIndexOf ("/") + 1;
 
 				Debug.Log ("Clip loaded, adding track #" + tracks.Count);
-				// The clip and row take fakename and fakeduration, not the file's own name or
-				// length.
-				clip.name = fakename;
-				AddTrack (clip, path, fakename, fakeduration);
+				// The clip and row take the file's name without its extension, and the clip's
+				// own length.
+				clip.name = path.Substring (start, path.LastIndexOf (".") - start);
+				AddTrack (clip, path, clip.name, clip.length);
             
 				//delete file if needed
 				if (toDeleteOldFile)
