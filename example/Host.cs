@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 
@@ -18,17 +20,18 @@ public class Host
 	public Player player;
 	public EffectRack rack;
 	public PresetController presets;
+	static Dictionary<FieldInfo, object> initialStatics;
 
-	/// <summary>Starts the app as a new process would: fresh statics, prefs from the folder, one frame run.</summary>
+	/// <summary>Starts the app as a new process would: statics as they first were (collections empty again), prefs from the folder, one frame run.</summary>
 	public static Host Start(string prefsFolder)
 	{
-		foreach (Type t in typeof(Player).Assembly.GetTypes())
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters)
-					f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (!t.ContainsGenericParameters) t.TypeInitializer?.Invoke(null, null);
-		}
+		initialStatics ??= typeof(Player).Assembly.GetTypes()
+			.Where(t => !t.IsDefined(typeof(CompilerGeneratedAttribute)))
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly)
+			.ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var (field, value) in initialStatics)
+			field.SetValue(null, value is System.Collections.IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
 		UIRoot.list.Clear();
 		Application.persistentDataPath = prefsFolder;
 		Engine.Reset();
@@ -41,7 +44,7 @@ public class Host
 
 	static GameObject Child(GameObject parent, string name)
 	{
-		GameObject go = new GameNamed(name);
+		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
 		return go;
 	}
@@ -85,7 +88,7 @@ public class Host
 	/// <summary>A dialog's root: a widget with its component and the scale tween that opens and closes it.</summary>
 	static T Dialog<T>(string name) where T : Component
 	{
-		GameObject go = new GameNamed(name);
+		GameObject go = new GameObject(name);
 		go.AddComponent<UIWidget>();
 		go.AddComponent<TweenScale>();
 		return go.AddComponent<T>();
@@ -95,7 +98,7 @@ public class Host
 	{
 		return GameObject.Prefab(() =>
 		{
-			GameObject go = new GameNamed(type.ToString());
+			GameObject go = new GameObject(type.ToString());
 			go.AddComponent<UIWidget>().height = 200;
 			T module = go.AddComponent<T>();
 			go.AddComponent<TweenScale>();
@@ -118,7 +121,7 @@ public class Host
 
 	void Build()
 	{
-		root = new GameNamed("UI Root");
+		root = new GameObject("UI Root");
 		root.AddComponent<UIRoot>();
 		GameObject camera = Child(root, "Camera");
 		camera.AddComponent<Camera>();
@@ -191,7 +194,7 @@ public class Host
 		});
 		GameObject trackPrefab = GameObject.Prefab(() =>
 		{
-			GameObject go = new GameNamed("Track");
+			GameObject go = new GameObject("Track");
 			UIWidget w = go.AddComponent<UIWidget>();
 			w.width = 400;
 			w.height = 60;
@@ -235,7 +238,7 @@ public class Host
 		rackScroll.tag = "scrollView";
 		rackScroll.AddComponent<UIPanel>().height = 600;
 		UIScrollBar rackBar = Add<UIScrollBar>(rackView, "RackBar");
-		rackBar.tag = "ForTutorialSBar";
+		rackBar.gameObject.tag = "ForTutorialSBar";
 		rackScroll.AddComponent<UIScrollView>().verticalScrollBar = rackBar;
 		rack.rackScrollView = rackScroll;
 		rack.dummy = Add<UIWidget>(rackScroll, "RackDummy");
@@ -354,8 +357,9 @@ public class Host
 			TutorialStage stage = Add<TutorialStage>(panel, "Stage" + (i + 1));
 			stage.stageLabel = Label(stage.gameObject, "Label");
 			stage.stageLabel.text = "Stage " + (i + 1);
+			stage.stageLabel.enabled = false;
 			stage.stageLabel.gameObject.AddComponent<TweenAlpha>();
-			Add<UISprite>(stage.stageLabel.gameObject, "Frame");
+			Add<UISprite>(stage.stageLabel.gameObject, "Frame").enabled = false;
 			tutorial.stages[i] = stage;
 		}
 		tutorial.stages[3].additionalGO = viewToggle.gameObject;
@@ -449,6 +453,7 @@ public class Host
 		{
 			if (c is UILabel label) text.Append(" text=\"" + label.text + "\"");
 			if (c is UISprite sprite && sprite.spriteName != "") text.Append(" sprite=" + sprite.spriteName);
+			if ((c is UIWidget || c is UIPanel) && !((Behaviour)c).enabled) text.Append(" hidden");
 			if (c is UIWidget widget && widget.alpha != 1f) text.Append(" alpha=" + widget.alpha.ToString("0.00", CultureInfo.InvariantCulture));
 			if (c is UIWidget deep && deep.depth != 0) text.Append(" depth=" + deep.depth);
 			if (c is UIProgressBar bar) text.Append(" value=" + bar.value.ToString("0.000", CultureInfo.InvariantCulture));
