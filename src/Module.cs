@@ -108,7 +108,9 @@ public abstract class Module : MonoBehaviour {
 
 	public void OnClickEnable(){
 		effectEnabled = !effectEnabled;
-		effect.SetEnabled (effectEnabled);
+		if (effect != null) {
+			effect.SetEnabled (effectEnabled);
+		}
 
 		ui_enable.normalSprite = effectEnabled ? "btn_switch_selected" : "btn_switch_normal";
 	}
