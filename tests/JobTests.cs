@@ -265,12 +265,13 @@ public class JobTests : SceneTest
 		Do("click Cancel", "wait 0.5", "click Save", "click SaveDialog(Clone)/Save");
 		Assert.EndsWith("%", Text("Message"));
 		Do("wait 1");
-		Assert.Equal("/sdcard/Music/Demo_1.wav", Text("LocationPopup(Clone)/Text"));
+		string saved = Text("LocationPopup(Clone)/Text");
+		Assert.StartsWith("/sdcard/Music/Demo_1", saved);
 		Assert.Null(GameObject.Find("Progress(Clone)"));
-		Assert.Equal(44 + 3 * 44100 * 4, new FileInfo("/sdcard/Music/Demo_1.wav").Length);
-		Open(Wav("tone.wav", 1));
+		Assert.Equal(44 + 3 * 44100 * 4, new FileInfo(saved).Length);
+		Open(Wav(unique + ".wav", 1));
 		Do("click Track3/Body", "click Save", "click SaveDialog(Clone)/Save", "wait 1", "click Save", "click SaveDialog(Clone)/Save", "wait 1");
-		short[] data = Samples("/sdcard/Music/tone_1.wav");
+		short[] data = Samples(Host.exportFolder + unique + "_1.wav");
 		Assert.Equal(44100 * 2, data.Length);
 		Assert.True(data.Max() > 0.3 * 32767 * 1.2);
 		NoExceptions();

@@ -193,9 +193,9 @@ public class RuleTests : SceneTest
 	[Fact]
 	public void ExportedWavHasAStereo16BitHeaderAndClampedSamples()
 	{
-		Open(Wav("loud.wav", 1, 440, 0.9f));
+		Open(Wav(unique + ".wav", 1, 440, 0.9f));
 		Do("drag GainBooster(Clone)/gain 0 100", "click Track3/Body", "click Save", "click SaveDialog(Clone)/Save", "wait 1");
-		byte[] wav = File.ReadAllBytes("/sdcard/Music/loud.wav");
+		byte[] wav = File.ReadAllBytes(Host.exportFolder + unique + ".wav");
 		Assert.Equal("RIFFWAVEfmt data", string.Concat(new[] { 0, 8, 12, 36 }.Select(i => System.Text.Encoding.ASCII.GetString(wav, i, 4))));
 		Assert.Equal(new[] { wav.Length - 8, 16, 44100, 176400, wav.Length - 44 }, new[] { 4, 16, 24, 28, 40 }.Select(i => BitConverter.ToInt32(wav, i)));
 		Assert.Equal(new short[] { 1, 2, 4, 16 }, new[] { 20, 22, 32, 34 }.Select(i => BitConverter.ToInt16(wav, i)));

@@ -12,6 +12,8 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
 	protected readonly string folder = Directory.CreateTempSubdirectory("musicplayer").FullName;
+	/// <summary>A name no export has taken yet.</summary>
+	protected string unique { get { return Path.GetFileName(folder); } }
 	readonly string[] exportsBefore = Directory.Exists(Host.exportFolder) ? Directory.GetFiles(Host.exportFolder) : new string[0];
 	protected readonly List<string> log = new List<string>();
 	protected Host host;
