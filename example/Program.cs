@@ -1,13 +1,11 @@
 using System;
-using System.IO;
 
 /// <summary>Reads commands from standard input until it ends; the first argument is the PlayerPrefs folder.</summary>
 public static class Program
 {
 	public static void Main(string[] args)
 	{
-		string prefs = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".musicplayer");
-		Host host = Host.Start(prefs);
+		Host host = Host.Start(args.Length > 0 ? args[0] : UnityEngine.Application.persistentDataPath);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{

@@ -205,6 +205,17 @@ public class RuleTests : SceneTest
 	}
 
 	[Fact]
+	public void SaveIsDisabledWhenTheSizeReachesTheFreeSpace()
+	{
+		Do("wait 0.2", "click Save");
+		Find<UISaveFileDialog>("SaveDialog(Clone)").SetLabelValue(250f);
+		Do("click SaveDialog(Clone)/Save", "wait 1");
+		Assert.NotNull(GameObject.Find("SaveDialog(Clone)"));
+		Assert.Null(GameObject.Find("Progress(Clone)"));
+		Assert.Equal("250 MB", Text("Size"));
+	}
+
+	[Fact]
 	public void KnobMapsValueToAngleAndDragsByMode()
 	{
 		UIKnob knob = host.rack.ui_master_pan;

@@ -29,9 +29,6 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		/// <summary>The root objects of the scene, in creation order.</summary>
-		public static GameObject[] roots { get { return objects.Where(o => o.transform.parent == null).ToArray(); } }
-
 		/// <summary>Runs one frame: Start, Update, audio, LateUpdate, due Invokes and coroutines, then destroys.</summary>
 		public static void Frame()
 		{
