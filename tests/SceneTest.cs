@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>Each test starts the example's scene with its own PlayerPrefs folder and removes what it exported.</summary>
 public abstract class SceneTest : IDisposable
 {
-	protected readonly string folder = Directory.CreateTempSubdirectory("musicplayer").FullName;
+	protected readonly string folder = Directory.CreateDirectory("/tmp/musicplayer" + Guid.NewGuid().ToString("N").Substring(0, 8)).FullName;
 	/// <summary>A name no export has taken yet.</summary>
 	protected string unique { get { return Path.GetFileName(folder); } }
 	readonly string[] exportsBefore = Directory.Exists(Host.exportFolder) ? Directory.GetFiles(Host.exportFolder) : new string[0];
