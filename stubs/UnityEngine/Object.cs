@@ -78,6 +78,12 @@ namespace UnityEngine
 		public void SetActive(bool value)
 		{
 			active = value;
+			WakeTree();
+		}
+
+		/// <summary>Awakes every behaviour of this active object and its children that has not been awoken.</summary>
+		internal void WakeTree()
+		{
 			if (activeInHierarchy)
 				foreach (Transform t in GetComponentsInChildren<Transform>()) t.gameObject.Wake();
 		}
@@ -188,7 +194,7 @@ namespace UnityEngine
 				if (_parent != null) _parent.children.Remove(this);
 				_parent = value;
 				if (value != null) value.children.Add(this);
-				if (gameObject.activeInHierarchy) gameObject.SetActive(true);
+				gameObject.WakeTree();
 			}
 		}
 		public int childCount { get { return children.Count; } }
