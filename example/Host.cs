@@ -10,7 +10,7 @@ using UnityEngine;
 
 /// <summary>
 /// Does the host's part that a Unity scene would: builds the scene from src/'s classes with every
-/// field wired (names as in shared/scene.md), runs the engine stand-in's frames, and turns command
+/// field wired (names as the README lists them), runs the engine stand-in's frames, and turns command
 /// lines into the user's clicks and keys. Missing art: the built-in clips are silent placeholders.
 /// </summary>
 public class Host
@@ -370,6 +370,7 @@ public class Host
 	{
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return "";
+		while (Engine.StartPending()) { } // as in Unity, input reaches only objects whose Start has run
 		string command = words[0];
 		string rest = line.Trim().Substring(command.Length).Trim();
 		try

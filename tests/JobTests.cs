@@ -295,9 +295,9 @@ public class JobTests : SceneTest
 		Do("click ViewToggle", "key LeftCommand O");
 		Assert.False(Find<UIToggle>("ViewToggle").value);
 		Assert.Equal(1f, Find<UIWidget>("PlayerView").alpha);
-		Assert.NotNull(GameObject.Find("FileDialog(Clone)"));
-		Do("key RightCommand S");
-		Assert.NotNull(GameObject.Find("SaveDialog(Clone)"));
+		Assert.Equal("", Do("click /tmp", "click " + folder, "click /tmp/"));
+		Do("click Cancel", "wait 0.5", "key RightCommand S", "click SaveDialog(Clone)/Save", "wait 3", "click LocationPopup(Clone)/Body", "wait 1");
+		Assert.Equal(0, GameObject.Find("Dialogs").transform.childCount);
 	}
 
 	bool Showing(int stage) { return Find<TutorialStage>("Stage" + stage).stageLabel.enabled; }

@@ -34,8 +34,7 @@ namespace UnityEngine
 		{
 			Time.time += step;
 			Time.frameCount++;
-			foreach (Behaviour b in Live())
-				if (!b.started) { b.started = true; Call(b, "Start"); }
+			StartPending();
 			foreach (Behaviour b in Live()) if (b.started) Call(b, "Update");
 			foreach (AudioSource s in Live().OfType<AudioSource>()) Guard(() => s.Advance(step));
 			foreach (Behaviour b in Live()) if (b.started) Call(b, "LateUpdate");
@@ -52,6 +51,14 @@ namespace UnityEngine
 			}
 			foreach (Object o in pendingDestroy.ToArray()) DestroyNow(o);
 			pendingDestroy.Clear();
+		}
+
+		/// <summary>Starts the live behaviours that have not started; true when there were any.</summary>
+		public static bool StartPending()
+		{
+			Behaviour[] pending = Live().Where(b => !b.started).ToArray();
+			foreach (Behaviour b in pending) { b.started = true; Call(b, "Start"); }
+			return pending.Length > 0;
 		}
 
 		public static void Run(float seconds)
