@@ -22,8 +22,9 @@ public class Host
 	public PresetController presets;
 	static Dictionary<FieldInfo, object> initialStatics;
 
-	/// <summary>Starts the app as a new process would: statics as they first were (collections empty again), prefs from the folder, one frame run.</summary>
-	public static Host Start(string prefsFolder)
+	/// <summary>Starts the app as a new process would: statics as they first were (collections empty again), prefs from the folder, one frame run.
+	/// With reload, as a scene reload within the same process: the statics keep their values.</summary>
+	public static Host Start(string prefsFolder, bool reload = false)
 	{
 		initialStatics ??= typeof(Player).Assembly.GetTypes()
 			.Where(t => !t.IsDefined(typeof(CompilerGeneratedAttribute)))
@@ -31,7 +32,7 @@ public class Host
 			.Where(f => !f.IsLiteral && !f.IsInitOnly)
 			.ToDictionary(f => f, f => f.GetValue(null));
 		foreach (var (field, value) in initialStatics)
-			field.SetValue(null, value is System.Collections.IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
+			if (!reload) field.SetValue(null, value is System.Collections.IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
 		UIRoot.list.Clear();
 		Application.persistentDataPath = prefsFolder;
 		Engine.Reset();

@@ -63,6 +63,7 @@ public class Preset {
 		Debug.Log("Loading User preset '"+presetname+"' containing "+numModules+" modules");
 		Preset preset = new Preset();
 		preset.preset_name =  presetname;
+		preset.index = index;
 		for(int i=0; i<numModules; i++)
 		{
 			PresetModule module = PresetModule.LoadModule(prefix_preset+index+prefix_module+i);

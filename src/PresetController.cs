@@ -21,10 +21,11 @@ public class PresetController : MonoBehaviour {
 	public GameObject overridePrefab;
 	public GameObject dialogRoot;
 	
+	// Static like presetList, so a second Start that reuses the list keeps the counts that match it.
 	[HideInInspector]
-	public int builtInPresetsCount;
+	static public int builtInPresetsCount;
 	[HideInInspector]
-	public int userPresetsCount;
+	static public int userPresetsCount;
 	
 	static public List<Preset> presetList;
 	
@@ -250,7 +251,7 @@ public class PresetController : MonoBehaviour {
 				
 			}
 		}
-		presetName.GetComponent<UIInput>().value = presetName.GetComponent<UILabel>().text;
+		presetName.GetComponent<UIInput>().value = preset.preset_name;
 		GameObject.FindGameObjectWithTag("scrollView").GetComponent<UIScrollView>().UpdatePosition();
 	}
 	
@@ -277,7 +278,11 @@ public class PresetController : MonoBehaviour {
 		
 		Preset new_preset = new Preset();
 		new_preset.preset_name = new_preset_name;
-		new_preset.index = userPresetsCount;
+		// The first slot with no stored name, so a gap left by a deleted preset is reused and no
+		// stored preset is overwritten.
+		new_preset.index = 0;
+		while(PlayerPrefs.GetString(Preset.prefix_preset+new_preset.index+Preset.prefix_name, string.Empty) != string.Empty)
+			new_preset.index++;
 		
 		
 		// Captures the rack in order, with the same per-type value layout that SetPreset reads
@@ -419,7 +424,7 @@ public class PresetController : MonoBehaviour {
 	public void Namer() {
 		Debug.Log("NamedPreset with index "+presetList[current].index);
 		presetList[current].preset_name = presetName.GetComponent<UILabel>().text;
-		PlayerPrefs.SetString("preset", lbl_preset.text);
+		PlayerPrefs.SetString("preset", presetList[current].preset_name);
 		Debug.Log(PlayerPrefs.GetString("preset"));
 	}
 	
@@ -437,7 +442,7 @@ public class PresetController : MonoBehaviour {
 			presetList[current].DeletePreset();
 			presetList.RemoveAt(current);
 			userPresetsCount--;
-			current = Mathf.Clamp(current - 1, 0, userPresetsCount);
+			current = Mathf.Clamp(current - 1, 0, presetList.Count - 1);
 			SetPreset();
 		}
 	}

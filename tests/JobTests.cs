@@ -247,6 +247,12 @@ public class JobTests : SceneTest
 		Assert.Equal(-1, PlayerPrefs.GetInt("preset_0_module_1_type", -1));
 		Do("click Delete Preset");
 		Assert.Equal(3, PresetController.presetList.Count);
+		Do("click New", "click New", "click Prev", "click Delete Preset", "click New");
+		Assert.Equal(new[] { "New Preset 3", "New Preset 2" }, new[] { 0, 1 }.Select(i => PlayerPrefs.GetString("preset_" + i + "_name")));
+		host = Host.Start(folder, true);
+		Do("wait 0.1", "click Delete Preset");
+		Assert.Equal("Simple Boost", Text("PresetName"));
+		Assert.Equal(5, PresetController.presetList.Count);
 	}
 
 	[Fact]

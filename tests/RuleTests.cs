@@ -163,6 +163,7 @@ public class RuleTests : SceneTest
 		Assert.Equal(5, PlayerPrefs.GetInt("preset_4_module_0_type"));
 		Preset loaded = Preset.LoadPreset(4);
 		Assert.Equal("Mine", loaded.preset_name);
+		Assert.Equal(4, loaded.index);
 		Assert.Equal(new[] { 0.4f, 0.5f }, loaded.modules[1].values);
 		Assert.True(loaded.modules[0].enabled);
 		PlayerPrefs.DeleteKey("preset_4_module_0_type");
