@@ -49,7 +49,7 @@ public class Tutorial : MonoBehaviour
 		bool show = PlayerPrefs.GetInt ("show_tutorial_on_startup", 1) == 1;
 		Debug.Log ("show_tutorial_on_startup = " + show);
 		showOnStart.startsActive = showOnStart.value = show;
-		if (show) 
+		if (show && !wasShown) 
 		{
 			StartTutorial ();
 		} 

@@ -51,8 +51,8 @@ public class UILoadingProgress: MonoBehaviour
         TweenScale ts = this.GetComponent<TweenScale>();
         GameObject go = this.gameObject;
         // The onCancel listeners run and the object is destroyed only after the reverse scale
-        // tween ends.
-        EventDelegate.Add(ts.onFinished, delegate
+        // tween ends; Set drops the onShow handler that Start put there.
+        EventDelegate.Set(ts.onFinished, delegate
         {
             EventDelegate.Execute(onCancel);
             Destroy(go);

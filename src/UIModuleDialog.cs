@@ -14,6 +14,7 @@ public class UIModuleDialog : MonoBehaviour
     /// </summary>
     [HideInInspector]
     public int position;
+    bool closing;
 
     void Start()
     {
@@ -60,6 +61,10 @@ public class UIModuleDialog : MonoBehaviour
 
     void OnCancel()
     {
+        // A second close while the reverse tween plays would pop another screen's back action.
+        if (closing)
+            return;
+        closing = true;
         TweenScale ts = this.GetComponent<TweenScale>();
         GameObject go = this.gameObject;
         // Destruction waits for the reverse scale tween, so the dialog animates out first.

@@ -24,6 +24,7 @@ public class UIOpenFileDialog: MonoBehaviour
 
     UIScrollView scrollView;
     int doAlpha = 0;
+    bool closing;
 
     void Start()
     {
@@ -77,6 +78,10 @@ public class UIOpenFileDialog: MonoBehaviour
 
     void OnCancel()
     {
+        // A second close while the reverse tween plays would pop another screen's back action.
+        if (closing)
+            return;
+        closing = true;
         TweenScale ts = this.GetComponent<TweenScale>();
         GameObject go = this.gameObject;
         EventDelegate.Add(ts.onFinished, delegate
@@ -172,8 +177,9 @@ public class UIOpenFileDialog: MonoBehaviour
         {
             Debug.LogException(e);
             // When access to a folder is denied, its parent is loaded instead, and the list is
-            // cleared again there.
-            DirLoad(UpFolder(scr_path));
+            // cleared again there; the root has no parent, so nothing more is loaded.
+            if (UpFolder(scr_path) != scr_path)
+                DirLoad(UpFolder(scr_path));
         }
     }
         

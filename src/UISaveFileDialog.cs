@@ -15,6 +15,7 @@ public class UISaveFileDialog : MonoBehaviour {
 
     public UILabel mSize;
     public UILabel mFree;
+    bool closing;
 
 
 
@@ -60,6 +61,7 @@ public class UISaveFileDialog : MonoBehaviour {
         if (free > 0 & size >= free)
         {
             mSave.state = UIButtonColor.State.Disabled;
+            mSave.GetComponent<Collider>().enabled = false;
         }
     }
 	
@@ -74,6 +76,10 @@ public class UISaveFileDialog : MonoBehaviour {
     /// </summary>
     void OnCancel()
     {
+        // A second close while the reverse tween plays would pop another screen's back action.
+        if (closing)
+            return;
+        closing = true;
         TweenScale scaler = GetComponent<TweenScale>();
         GameObject go = gameObject;
         EventDelegate.Add(scaler.onFinished, delegate

@@ -8,8 +8,8 @@ public class UISliderDefaultPosition : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Setting a different value first and then the default 0.1 s later forces a change, so
-        // listeners see the default once.
-        slider.value = default_value + 0.1f;
+        // listeners see the default once; below it near the top, where above would clamp to 1.
+        slider.value = default_value + (default_value > 0.9f ? -0.1f : 0.1f);
         Invoke("SetDefault", 0.1f);
 	}
 

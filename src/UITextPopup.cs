@@ -12,6 +12,7 @@ public class UITextPopup : MonoBehaviour {
     public UILabel mTextLabel;
     public UIButton mBody;
     public UIButton mBackgroud;
+    bool closing;
 
 
 
@@ -51,6 +52,10 @@ public class UITextPopup : MonoBehaviour {
     /// </summary>
     void OnCancel()
     {
+        // A second close while the reverse tween plays would pop another screen's back action.
+        if (closing)
+            return;
+        closing = true;
         TweenScale scaler = GetComponent<TweenScale>();
         GameObject go = gameObject;
         EventDelegate.Add(scaler.onFinished, delegate

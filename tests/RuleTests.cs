@@ -210,10 +210,24 @@ public class RuleTests : SceneTest
 	{
 		Do("wait 0.2", "click Save");
 		Find<UISaveFileDialog>("SaveDialog(Clone)").SetLabelValue(250f);
+		Assert.False(Find<Collider>("SaveDialog(Clone)/Save").enabled);
 		Do("click SaveDialog(Clone)/Save", "wait 1");
 		Assert.NotNull(GameObject.Find("SaveDialog(Clone)"));
 		Assert.Null(GameObject.Find("Progress(Clone)"));
 		Assert.Equal("250 MB", Text("Size"));
+	}
+
+	[Fact]
+	public void ProgressPopupRunsOnShowOnceOpenedAndNotWhenClosed()
+	{
+		UILoadingProgress popup = NGUITools.AddChild(host.player.dialog_root, host.player.loadProgress_prefab).GetComponent<UILoadingProgress>();
+		int shown = 0;
+		popup.onShow = new System.Collections.Generic.List<EventDelegate> { new EventDelegate(() => shown++) };
+		Do("wait 0.5");
+		popup.Close();
+		Do("wait 0.5");
+		Assert.Equal(1, shown);
+		Assert.Null(GameObject.Find("Progress(Clone)"));
 	}
 
 	[Fact]
