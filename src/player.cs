@@ -92,9 +92,11 @@ public class Player : MonoBehaviour
 			}
 		
 		}
-		// Throws if every built-in clip has been deleted, because tracks is then empty.
-		fakeduration = tracks[0].clip.length;
-		LoadTrack(tracks[0], false, fakeduration);
+		// With every built-in clip deleted the list is empty and nothing is loaded.
+		if (tracks.Count > 0) {
+			fakeduration = tracks[0].clip.length;
+			LoadTrack(tracks[0], false, fakeduration);
+		}
 	}
 
 	private void resetslider()
@@ -222,6 +224,9 @@ public class Player : MonoBehaviour
 			GetComponent<AudioSource> ().clip = null;
 			currentTime = totalTime = 0;
 		}
+		// Rows below a deleted one move up, the selected one too.
+		if(tracks.IndexOf(track) < trackIndex)
+			trackIndex--;
 
 		Destroy(track.gameObject);
 		tracks.Remove(track);
@@ -440,8 +445,7 @@ public class Player : MonoBehaviour
 		//detect file type
 
 		AudioType type = AudioType.UNKNOWN;
-		// The extension check is case-sensitive, so ".MP3" gives UNKNOWN.
-		switch(path.Substring(path.LastIndexOf(".")+1))
+		switch(path.Substring(path.LastIndexOf(".")+1).ToLower())
 		{
 		case "mp3":
 			type = AudioType.MPEG;
@@ -499,7 +503,13 @@ public class Player : MonoBehaviour
 				}
 			}
 		}
-		else Debug.Log(www.error);
+		else {
+			Debug.Log(www.error);
+			// A file that can't be read is no longer pending, and the popup closes after the last.
+			tracksToAdd--;
+			if (tracksToAdd <= 0 && progress_dialog)
+				progress_dialog.Close ();
+		}
 	}
 
 	string CorrecTrackName(string name)

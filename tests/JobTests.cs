@@ -54,14 +54,18 @@ public class JobTests : SceneTest
 	[Fact]
 	public void Job05_DeleteRemovesRowsForGoodAndStopsTheSelected()
 	{
-		Do("wait 0.2", "click Track1/Delete");
+		Do("wait 0.2", "click Track2/Body", "click Track1/Delete");
 		Assert.Equal(new[] { "Demo 1 00:03", "Demo 3 00:05" }, Rows());
 		Assert.Null(GameObject.Find("Track1"));
 		Assert.True(source.isPlaying);
-		Do("click Track0/Delete");
+		Do("click Track2/Delete");
 		Assert.False(source.isPlaying);
 		Restart();
-		Assert.Equal(new[] { "Demo 3 00:05" }, Rows());
+		Assert.Equal(new[] { "Demo 1 00:03" }, Rows());
+		Do("click Track0/Delete");
+		Restart();
+		Assert.Empty(Rows());
+		NoExceptions();
 	}
 
 	[Fact]
