@@ -52,7 +52,7 @@ public class Delay : SoundEffect {
 			//calculate read index
 			delayReader = delayWriter - delaySamples;
 			if(delayReader < 0) {
-				delayReader += bufferSize-1;
+				delayReader += bufferSize;
 			}
 			
 			//current buffer index
@@ -60,7 +60,7 @@ public class Delay : SoundEffect {
 			//previous buffer index
 			indexPrevious = delayReader-1;
 			if(indexPrevious < 0) {
-				indexPrevious += bufferSize-1;
+				indexPrevious += bufferSize;
 			}
 			
 			dataCurrent_l = buffer_l[indexCurrent];

@@ -197,7 +197,7 @@ public class EffectRack : MonoBehaviour
 			break;
 		}
 
-		modules.Add (module);
+		lock (this) modules.Add (module);
 		ready = true;
 		module.SetRack (this);
 		// The first module hangs under the dummy widget; each later one hangs under the module
@@ -211,7 +211,7 @@ public class EffectRack : MonoBehaviour
 	public void RemoveModule(Module module){
 		ready = false;
 		int index = modules.IndexOf (module);
-		modules.RemoveAt (index);
+		lock (this) modules.RemoveAt (index);
 		// Only a module that followed the removed one needs a new anchor; removing the last leaves
 		// nothing to re-anchor.
 		if (index < modules.Count) {
@@ -227,7 +227,7 @@ public class EffectRack : MonoBehaviour
 	public void AddEmptyModule(int position){
 		ready = false;
 		Module module = NGUITools.AddChild (rackScrollView, emptyPrefab).GetComponent<ModuleEmpty>();
-		modules.Insert (position, module);
+		lock (this) modules.Insert (position, module);
 		module.SetRack (this);
 		module.SetAnchorModule ((position == 0) ? dummy.transform : modules [position - 1].transform, position == 0);
 		if (position + 1 < modules.Count) {
@@ -238,10 +238,12 @@ public class EffectRack : MonoBehaviour
 	}
 
 	public void ClearRack(){
+		ready = false;
 		foreach (Module module in modules) {
 			Destroy (module.gameObject);
 		}
-		modules.Clear ();
+		lock (this) modules.Clear ();
+		ready = true;
 		UpdateAddButtonPosition (0.0f);
 	}
 
@@ -297,16 +299,19 @@ public class EffectRack : MonoBehaviour
             GetComponent<AudioSource>().Stop();
 		}
         AudioClip c = AudioClip.Create(GetComponent<AudioSource>().clip.name, GetComponent<AudioSource>().clip.samples, GetComponent<AudioSource>().clip.channels, GetComponent<AudioSource>().clip.frequency, false, false);         
-		// Processed as interleaved pairs, so the loop assumes two channels.
+		// Processed frame by frame; a mono sample goes through as both left and right, and keeps the left.
 		float[] buffer = new float[c.samples*c.channels];
         GetComponent<AudioSource>().clip.GetData(buffer, 0);
 
-		for (int i=0; i<buffer.Length; i+=2) {
-			NextSample(ref buffer[i],ref buffer[i+1]);
+		float right = 0f;
+		for (int i=0; i<buffer.Length; i+=c.channels) {
+			right = buffer[i+c.channels-1];
+			NextSample(ref buffer[i],ref right);
 
 			// Master
 			buffer[i]*=m_volumeLeft;
-			buffer[i+1]*=m_volumeRight;
+			if (c.channels > 1)
+				buffer[i+1] = right*m_volumeRight;
 		}
 		c.SetData (buffer, 0);
 		return c;
@@ -324,7 +329,8 @@ public class EffectRack : MonoBehaviour
 
 	void OnAudioFilterRead(float[] data,int channels){
 		vl = vr = 0f;
-		if (ready) {
+		// The lock keeps the list from changing on the main thread while this loop walks it.
+		if (ready) lock (this) {
 			// Each frame's first two channels are taken as left and right.
 			for (int i=0; i<data.Length; i+=channels) {
 				NextSample(ref data[i],ref data[i+1]);

@@ -123,7 +123,7 @@ public class WavExporter : MonoBehaviour
         string[] split = original_path.Split('.');
         // The audio type comes from the text after the last dot; other extensions fall back to
         // UNKNOWN.
-        switch (split[split.Length - 1])
+        switch (split[split.Length - 1].ToLower())
         {
             case "mp3":
                 audio_type = AudioType.MPEG;
@@ -160,6 +160,12 @@ public class WavExporter : MonoBehaviour
         else
         {
             Debug.Log(www.error);
+            // Nothing is saved, so the popup closes without showing the save location.
+            if (progress_dialog)
+            {
+                progress_dialog.onCancel.Clear();
+                progress_dialog.Close();
+            }
         }
     }
 
@@ -176,7 +182,8 @@ public class WavExporter : MonoBehaviour
     {
         Debug.Log("Export to wav started: " + path);
         // Shows the last 10 characters of the path; a shorter path would throw here.
-        progress_dialog.SetMessage(path.Substring(path.Length - 10));
+        if (progress_dialog)
+            progress_dialog.SetMessage(path.Substring(path.Length - 10));
         EffectRack rack = GetComponent<EffectRack>();
         pintOutputRate = clip.frequency;
         try
@@ -184,9 +191,16 @@ public class WavExporter : MonoBehaviour
             fileStream = new FileStream(path, FileMode.Create);
             WriteHeader();
         }
-        catch (IOException e)
+        catch (Exception e)
         {
+            // Nothing can be written, so the popup closes without showing the save location.
             Debug.LogException(e);
+            if (progress_dialog)
+            {
+                progress_dialog.onCancel.Clear();
+                progress_dialog.Close();
+            }
+            yield break;
         }
         // position and total count interleaved samples across all channels, e.g. 100 000 frames in
         // stereo gives 200 000.
@@ -208,6 +222,14 @@ public class WavExporter : MonoBehaviour
             // GetData takes a frame offset, so the sample position is divided by the channel
             // count.
             clip.GetData(buffer, (int)(position / clip.channels));
+            // A mono clip is written as stereo, as the header says, both channels the same.
+            if (clip.channels == 1)
+            {
+                float[] stereo = new float[buffer.Length * 2];
+                for (int j = 0; j < stereo.Length; j++)
+                    stereo[j] = buffer[j / 2];
+                buffer = stereo;
+            }
             rack.ApplyEffectsToBuffer(ref buffer);
             ConvertAndWrite(buffer);
             // Advances by the full buffer size even for a short last block, which ends the loop.

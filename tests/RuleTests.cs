@@ -146,6 +146,8 @@ public class RuleTests : SceneTest
 		int at = (int)(0.1f * 2f * 44100);
 		Assert.True(echo[1 + at] > 0.3f);
 		Assert.True(echo.Skip(2).Take(at - 1).All(v => v == 0f));
+		delay.SetDelay(0.1f);
+		Assert.True(Enumerable.Range(0, at + 1).Select(i => Left(delay, i == 0 ? 1f : 0f)).ToArray()[at] > 0.3f);
 		Reverb reverb = new Reverb(8);
 		reverb.SetMixLevel(1f);
 		reverb.SetDecay(1f);
@@ -203,6 +205,36 @@ public class RuleTests : SceneTest
 		short[] data = Enumerable.Range(0, (wav.Length - 44) / 2).Select(i => BitConverter.ToInt16(wav, 44 + 2 * i)).ToArray();
 		Assert.Equal(32439, data.Max());
 		Assert.Equal(-32439, data.Min());
+	}
+
+	[Fact]
+	public void MonoClipIsProcessedAndExportedAsStereo()
+	{
+		string mono = Path.Combine(folder, unique + ".wav");
+		using (NAudio.Wave.WaveFileWriter writer = new NAudio.Wave.WaveFileWriter(mono, new NAudio.Wave.WaveFormat(44100, 16, 1)))
+			writer.WriteSamples(Enumerable.Range(0, 44101).Select(i => 0.3f * MathF.Sin(i * 0.06f)).ToArray(), 0, 44101);
+		Open(mono);
+		Do("click Track3/Body", "wait 0.2");
+		Assert.Equal(44101, host.rack.ApplyEffectsToClip().samples);
+		Do("click Save", "click SaveDialog(Clone)/Save", "wait 1");
+		Assert.Equal(44 + 44101 * 4, new FileInfo(Host.exportFolder + unique + ".wav").Length);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ExportFailuresCloseTheProgressWithoutALocation()
+	{
+		string gone = Wav(unique + ".wav", 0.5f);
+		Open(gone);
+		File.Delete(gone);
+		Do("click Track3/Body", "click Save", "click SaveDialog(Clone)/Save", "wait 1");
+		Assert.Null(GameObject.Find("Progress(Clone)"));
+		Wav(unique + ".wav", 0.5f);
+		string blocked = Directory.CreateDirectory(Host.exportFolder + unique + ".wav").FullName;
+		Do("click Save", "click SaveDialog(Clone)/Save", "wait 1");
+		Directory.Delete(blocked);
+		Assert.Null(GameObject.Find("Progress(Clone)"));
+		Assert.Null(GameObject.Find("LocationPopup(Clone)"));
 	}
 
 	[Fact]
