@@ -31,8 +31,9 @@ public class Host
 			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			.Where(f => !f.IsLiteral && !f.IsInitOnly)
 			.ToDictionary(f => f, f => f.GetValue(null));
-		foreach (var (field, value) in initialStatics)
-			if (!reload) field.SetValue(null, value is System.Collections.IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
+		if (!reload)
+			foreach (var (field, value) in initialStatics)
+				field.SetValue(null, value is System.Collections.IList && !(value is Array) ? Activator.CreateInstance(value.GetType()) : value);
 		UIRoot.list.Clear();
 		Application.persistentDataPath = prefsFolder;
 		Engine.Reset();

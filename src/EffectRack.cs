@@ -303,9 +303,8 @@ public class EffectRack : MonoBehaviour
 		float[] buffer = new float[c.samples*c.channels];
         GetComponent<AudioSource>().clip.GetData(buffer, 0);
 
-		float right = 0f;
 		for (int i=0; i<buffer.Length; i+=c.channels) {
-			right = buffer[i+c.channels-1];
+			float right = buffer[i+c.channels-1];
 			NextSample(ref buffer[i],ref right);
 
 			// Master

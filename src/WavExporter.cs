@@ -160,12 +160,7 @@ public class WavExporter : MonoBehaviour
         else
         {
             Debug.Log(www.error);
-            // Nothing is saved, so the popup closes without showing the save location.
-            if (progress_dialog)
-            {
-                progress_dialog.onCancel.Clear();
-                progress_dialog.Close();
-            }
+            CloseProgressWithoutLocation();
         }
     }
 
@@ -193,13 +188,8 @@ public class WavExporter : MonoBehaviour
         }
         catch (Exception e)
         {
-            // Nothing can be written, so the popup closes without showing the save location.
             Debug.LogException(e);
-            if (progress_dialog)
-            {
-                progress_dialog.onCancel.Clear();
-                progress_dialog.Close();
-            }
+            CloseProgressWithoutLocation();
             yield break;
         }
         // position and total count interleaved samples across all channels, e.g. 100 000 frames in
@@ -255,6 +245,18 @@ public class WavExporter : MonoBehaviour
         }
         Debug.Log("Export to wav completed!");
         yield return null;
+    }
+
+    /// <summary>
+    /// Nothing was saved, so the popup closes without showing the save location.
+    /// </summary>
+    void CloseProgressWithoutLocation()
+    {
+        if (progress_dialog)
+        {
+            progress_dialog.onCancel.Clear();
+            progress_dialog.Close();
+        }
     }
 
     void ConvertAndWrite(float[] dataSource)
