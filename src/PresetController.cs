@@ -30,7 +30,6 @@ public class PresetController : MonoBehaviour {
 	static public List<Preset> presetList;
 	
 	static public int current = 0;
-	static EventDelegate.Callback eg, eh;
 	
 	/// <summary>
 	/// The buttons only raise the "prev" and "next" flags, so the step happens here on the next

@@ -10,7 +10,6 @@ public class UILoadingProgress: MonoBehaviour
     public List<EventDelegate> onShow;
     public List<EventDelegate> onCancel;
 
-    static BackButton.Action fr;
     void Start()
     {
         // Stretches the backdrop over the first UIRoot.

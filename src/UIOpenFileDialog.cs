@@ -23,7 +23,7 @@ public class UIOpenFileDialog: MonoBehaviour
     public UILoadingProgress progress_dialog;
 
     UIScrollView scrollView;
-    int doAlpha = 0;
+    int updateScrollView = 0;
     bool closing;
 
     void Start()
@@ -58,16 +58,16 @@ public class UIOpenFileDialog: MonoBehaviour
     {
         // Waits two updates after a listing. Destroy on the old entries takes effect only at frame
         // end, so the grid is repositioned once they are gone.
-        if (doAlpha == 1)
+        if (updateScrollView == 1)
         {
-            doAlpha++;
+            updateScrollView++;
         }
-        else if (doAlpha == 2)
+        else if (updateScrollView == 2)
         {
             ui_grid.Reposition();
             scrollView.ResetPosition();
             scrollView.UpdateScrollbars();
-            doAlpha = 0;
+            updateScrollView = 0;
         }
     }
     public void Close()
@@ -170,7 +170,7 @@ public class UIOpenFileDialog: MonoBehaviour
                 }
             }
             // The layout refresh is scheduled only after the listing succeeded.
-            doAlpha = 1;
+            updateScrollView = 1;
         }
         
         catch (System.UnauthorizedAccessException e)
@@ -191,19 +191,19 @@ public class UIOpenFileDialog: MonoBehaviour
     string UpFolder(string str_input)
     {
         string result = string.Empty;
-        int Bukl = 1;
+        int separatorsMissing = 1;
         string temp = string.Empty;
         for (int j = 0; j < str_input.Length - 1; j++)
         {
             temp = temp + str_input[j];
             if (str_input[j] == '/' || str_input[j] == '\\')
             {
-                Bukl--;
+                separatorsMissing--;
                 result = result + temp;
                 temp = string.Empty;
             }
         }
-        if (Bukl > 0)
+        if (separatorsMissing > 0)
         {
             return str_input;
         }
