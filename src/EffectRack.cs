@@ -343,8 +343,8 @@ public class EffectRack : MonoBehaviour
 			}
 			// RMS over one channel (data.Length/2 frames), then compressed with a log curve for
 			// the meter.
-			vl = 5f * Mathf.Log10 (1f + Mathf.Sqrt (vl / ((float)data.Length) * 2f)); 
-			vr = 5f * Mathf.Log10 (1f + Mathf.Sqrt (vr / ((float)data.Length) * 2f)); 
+			vl = 5f * Mathf.Log10 (1f + Mathf.Sqrt (vl / data.Length * 2f)); 
+			vr = 5f * Mathf.Log10 (1f + Mathf.Sqrt (vr / data.Length * 2f)); 
 		}
 	}
 

@@ -134,7 +134,6 @@ public class PresetController : MonoBehaviour {
 		// This selects the second built-in preset. It runs before the coroutine has added any user
 		// preset.
 		current = 1;
-		int last_preset = PlayerPrefs.GetInt("last_preset", 0);
 		
 		SetPreset();
 		
@@ -176,7 +175,7 @@ public class PresetController : MonoBehaviour {
 		PlayerPrefs.SetString("preset", lbl_preset.text);
 		Debug.Log(PlayerPrefs.GetString("preset"));
 		foreach( Preset.PresetModule pmodule in preset.modules) {
-			Module module = GetComponent<EffectRack>().AddModule((EffectRack.ModuleType)pmodule.type);
+			Module module = GetComponent<EffectRack>().AddModule(pmodule.type);
 			module.effectEnabled = pmodule.enabled;
 			switch(pmodule.type) {
 			case EffectRack.ModuleType.GainBooster:
@@ -360,10 +359,8 @@ public class PresetController : MonoBehaviour {
 	/// writes to PlayerPrefs. Built-in presets are overwritten too.
 	/// </summary>
 	void SavePreset() {
-		int j=0;
 		presetList[current].modules.Clear();
-		foreach(Module module in GetComponent<EffectRack>().modules) {
-			Module m = module;			
+		foreach(Module m in GetComponent<EffectRack>().modules) {
 			EffectRack.ModuleType type = m.type;
 			bool enabled = m.effectEnabled;
 			float[] values;
@@ -415,7 +412,6 @@ public class PresetController : MonoBehaviour {
 			}
 			Preset.PresetModule pmodule = new Preset.PresetModule((int)type, values, enabled);
 			presetList[current].modules.Add(pmodule);
-			j++;
 		}
 		
 	}

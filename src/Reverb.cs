@@ -61,7 +61,7 @@ public class Reverb : SoundEffect {
 			level += delayLine[i].GetDelayLevel();
 		}
 		// Zero delay lines give NaN here.
-		return level / (float)delayLinesNumber;
+		return level / delayLinesNumber;
 	}
 	
 	public void SetDecay(float decay) {

@@ -36,7 +36,7 @@ public class WavExporter : MonoBehaviour
 
     public void ShowDialog()
     {
-        UISaveFileDialog dialog = NGUITools.AddChild(dialog_root, saveDialog_prefab).GetComponent<UISaveFileDialog>() as UISaveFileDialog;
+        UISaveFileDialog dialog = NGUITools.AddChild(dialog_root, saveDialog_prefab).GetComponent<UISaveFileDialog>();
         // The estimate reads the audio source's clip, not the clip argument.
         dialog.SetLabelValue(GetEstimatedWavSizeMB(GetComponent<AudioSource>().clip));
 		EventDelegate.Add(dialog.mSave.onClick, delegate
@@ -47,12 +47,12 @@ public class WavExporter : MonoBehaviour
 
     void ShowLoadProgressPopup(string path)
     {
-        progress_dialog = NGUITools.AddChild(dialog_root, loadProgress_prefab).GetComponent<UILoadingProgress>() as UILoadingProgress;
+        progress_dialog = NGUITools.AddChild(dialog_root, loadProgress_prefab).GetComponent<UILoadingProgress>();
         if (saveLocation_prefab)
         {
             EventDelegate.Add(progress_dialog.onCancel, delegate
             {
-                saveLocationPopup = NGUITools.AddChild(dialog_root, saveLocation_prefab).GetComponent<UITextPopup>() as UITextPopup;
+                saveLocationPopup = NGUITools.AddChild(dialog_root, saveLocation_prefab).GetComponent<UITextPopup>();
                 saveLocationPopup.SetMessage(path);
             });
         }
@@ -60,7 +60,7 @@ public class WavExporter : MonoBehaviour
 
     void SaveCurrentTrack()
     {
-        Player player = GetComponent<Player>() as Player;
+        Player player = GetComponent<Player>();
 		if (GetComponent<AudioSource>().isPlaying) {
 			player.PlayPause();
 		}
@@ -195,7 +195,7 @@ public class WavExporter : MonoBehaviour
         // position and total count interleaved samples across all channels, e.g. 100 000 frames in
         // stereo gives 200 000.
         int position = 0;
-        int total = (int)(clip.samples * clip.channels);
+        int total = clip.samples * clip.channels;
         while (position < total)
         {
             
@@ -211,7 +211,7 @@ public class WavExporter : MonoBehaviour
             }
             // GetData takes a frame offset, so the sample position is divided by the channel
             // count.
-            clip.GetData(buffer, (int)(position / clip.channels));
+            clip.GetData(buffer, position / clip.channels);
             // A mono clip is written as stereo, as the header says, both channels the same.
             if (clip.channels == 1)
             {
@@ -271,9 +271,7 @@ public class WavExporter : MonoBehaviour
             // Clamping to ±0.99 keeps the scaled value inside the Int16 range; 0.99 × 32767 gives
             // 32439.
             intData[i] = (short)(Mathf.Clamp(dataSource[i], -0.99f, 0.99f) * rescaleFactor);
-            byte[] byteArr = new byte[2];
-
-            byteArr = System.BitConverter.GetBytes(intData[i]);
+            byte[] byteArr = System.BitConverter.GetBytes(intData[i]);
             byteArr.CopyTo(bytesData, i * 2);
         }
 
@@ -322,7 +320,7 @@ public class WavExporter : MonoBehaviour
         // sampleRate * bytesPerSample * number of channels
         fileStream.Write(byteRate, 0, 4);
 
-        UInt16 blockAlign = (ushort)(4);
+        UInt16 blockAlign = 4;
         fileStream.Write(System.BitConverter.GetBytes(blockAlign), 0, 2);
 
         UInt16 bps = 16;
