@@ -145,7 +145,7 @@ public class PresetController : MonoBehaviour {
 	/// </summary>
 	IEnumerator LoadUserPresets() {
 		for(int i=0; i<max_user_presets; i++) {
-			string name = PlayerPrefs.GetString("preset_"+i+"_name", string.Empty);
+			string name = PlayerPrefs.GetString(Preset.prefix_preset+i+Preset.prefix_name, string.Empty);
 			Debug.Log("preset #" + i + " name: <"+name+">");
 			if(name != string.Empty) {
 				Preset new_preset = Preset.LoadPreset(i);

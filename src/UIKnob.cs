@@ -94,10 +94,10 @@ public class UIKnob : MonoBehaviour
 
             case DragType.Angular:
                 // The angle comes from the drag accumulated since the press, not from the knob
-                // centre. 57.2957795 converts radians to degrees: an offset of (1, 1) gives 45
+                // centre. Rad2Deg converts radians to degrees: an offset of (1, 1) gives 45
                 // degrees, so the value is (45+135)/270 ≈ 0.67.
                 localOffset += delta;
-                float ang = 57.2957795f * Mathf.Atan2(localOffset.x, localOffset.y);
+                float ang = Mathf.Rad2Deg * Mathf.Atan2(localOffset.x, localOffset.y);
                 // min_angle and max_angle must differ, or this divides by zero.
                 value = (Mathf.Clamp(ang, min_angle, max_angle) - min_angle) / (max_angle - min_angle);
                 break;

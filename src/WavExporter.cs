@@ -264,7 +264,7 @@ public class WavExporter : MonoBehaviour
         // Each float sample becomes one 16-bit value of 2 bytes.
         Int16[] intData = new Int16[dataSource.Length * 2];
         Byte[] bytesData = new Byte[dataSource.Length * 2];
-        int rescaleFactor = 32767; //to convert float to Int16    
+        int rescaleFactor = Int16.MaxValue; //to convert float to Int16    
 
         for (int i = 0; i < dataSource.Length; i++)
         {
@@ -331,7 +331,7 @@ public class WavExporter : MonoBehaviour
         fileStream.Write(datastring, 0, 4);
 
         // The data size is the file length minus the 44-byte header.
-        Byte[] subChunk2 = System.BitConverter.GetBytes(length - 44);
+        Byte[] subChunk2 = System.BitConverter.GetBytes(length - headerSize);
         fileStream.Write(subChunk2, 0, 4);
     }
 
